@@ -507,10 +507,9 @@ namespace Creatures
 			string phrase = string.Empty;
 			if (an_permission == AndroidPermission.WRITE_EXTERNAL_STORAGE)
 			{
-				// Chinese is matched in upper case "ZH", but Korean is matched in lower case "kr";
-				// the test depends on the exact case the locale provider returns. Simplified text
-				// is shown only for country CN, and traditional text for every other ZH country.
-				if ( CreaturesConfig._languageCode == "ZH" )
+				// Simplified text is shown only for country CN, and traditional text for every
+				// other zh country.
+				if ( CreaturesConfig._languageCode == "zh" )
 				{
 					if ( CreaturesConfig._countryCode == "CN" )
 					{
@@ -523,7 +522,7 @@ namespace Creatures
 						phrase = "為支持APK擴張功能(OBB),需要開啟照片、影片以及文檔的訪問權限。要進行相關權限設置嗎？";
 					}
 				}
-				else if( CreaturesConfig._languageCode.Equals( "kr" ) )
+				else if( CreaturesConfig._languageCode.Equals( "ko" ) )
 				{
 					title = "권한 요청";
 					phrase = "APK 확장기능(OBB)을 사용하기 위해 다음과 같은 권한이 필요합니다. 기기사진, 미디어, 파일 액세스에 대한 권한 설정을 하시겠습니까?";

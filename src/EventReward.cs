@@ -1,0 +1,6 @@
+namespace creatures.Response
+{
+	public class EventReward
+	{
+	}
+}
