@@ -12,10 +12,11 @@ namespace Creatures
 			string[] lines = Resources.Load<TextAsset>( path ).text.Split( '\n' );
 			for( int i = 1; i < lines.Length; i++ )
 			{
-				if( lines[i].Trim().Length == 0 )
+				string line = lines[i].Trim();
+				if( line.Length == 0 )
 					continue;
 
-				string[] columns = lines[i].Trim().Split( ',' );
+				string[] columns = line.Split( ',' );
 				rows[int.Parse( columns[0] )] = columns;
 			}
 			return rows;
