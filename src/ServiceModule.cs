@@ -77,8 +77,7 @@ namespace Creatures
 
 		public static string GetProductID(int storeTableID)
 		{
-			string id = TableStoreInfo.GetProductIdForAndroid(storeTableID);
-			return id;
+			return TableStoreInfo.GetProductIdForAndroid(storeTableID);
 		}
 
 		//-----------------------//
