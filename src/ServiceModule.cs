@@ -569,20 +569,14 @@ namespace Creatures
 
 		public static	int		GetSDKLevel()
 		{
-			int ret = -1;
-
 			IntPtr  v_class;
-			IntPtr  v_method;
-			int     v_int;
+			IntPtr  v_field;
 
 			// Reads android.os.Build.VERSION.SDK_INT through raw JNI; this only works on an
 			// Android device, because the method has no editor guard.
 			v_class     = AndroidJNI.FindClass("android.os.Build$VERSION");
-			v_method    = AndroidJNI.GetStaticFieldID(v_class, "SDK_INT", "I");
-			v_int       = AndroidJNI.GetStaticIntField(v_class, v_method);
-
-			ret = v_int;
-			return ret;
+			v_field     = AndroidJNI.GetStaticFieldID(v_class, "SDK_INT", "I");
+			return AndroidJNI.GetStaticIntField(v_class, v_field);
 		}
 
 
