@@ -417,9 +417,7 @@ namespace Creatures
 			_requestPermission = req_permission;
 			_permissionsRequestComplete = callbackFunc;
 			
-			bool ispermitted = UniAndroidPermission.IsPermitted( req_permission );
-			
-			if( ispermitted == true )
+			if( UniAndroidPermission.IsPermitted( req_permission ) )
 			{
 				// 이미 허용되어 있으면
 				if( _permissionsRequestComplete != null)
