@@ -161,11 +161,11 @@ namespace Creatures
 
 
 
-		private static void OnPackageInfoLoaded( PackageAppInfo PacakgeInfo )
+		private static void OnPackageInfoLoaded( PackageAppInfo packageInfo )
 		{
 			// Unsubscribes first so the version is stored only once per load.
 			AndroidAppInfoLoader.ActionPacakgeInfoLoaded -= OnPackageInfoLoaded;		// 한번만 체크!
-			CreaturesConfig._appVersion = PacakgeInfo.versionName;
+			CreaturesConfig._appVersion = packageInfo.versionName;
 			CreaturesConfig._isLoadAppVersionName = true;
 		}
 		
